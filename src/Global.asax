@@ -1,0 +1,1 @@
+<%@ Application Inherits="sysarel.Global" Language="C#" %>
