@@ -91,17 +91,14 @@ namespace System.Data.SqlClient
 			Connection=connection;
 		}
 		/// <summary>
-		/// 生成 MariaDB 的命令；存储过程以同名过程执行，返回值参数在 MariaDB 中没有对应，略去
+		/// 生成 MariaDB 的命令：存储过程执行同名的过程，只取过程所声明的参数，返回值参数在其中没有对应
 		/// </summary>
 		internal MySqlCommand ToMySql()
 		{
 			MySqlCommand command=new MySqlCommand(CommandText,Connection.Inner);
 			command.CommandType=CommandType;
 			foreach(SqlParameter parameter in Parameters)
-			{
-				if(parameter.Direction!=ParameterDirection.ReturnValue)
-					command.Parameters.AddWithValue(parameter.ParameterName,parameter.Value);
-			}
+				command.Parameters.AddWithValue(parameter.ParameterName,parameter.Value);
 			return command;
 		}
 		public SqlDataReader ExecuteReader()
