@@ -71,6 +71,15 @@ namespace sysarel.Tests
 		}
 
 		[Fact]
+		public void ConcurrentCallers()
+		{
+			//如同时处理的几个请求
+			Site.AddMessages(3);
+			Assert.All(Enumerable.Range(0,100).AsParallel().WithDegreeOfParallelism(4).Select(i => Site.Titles(SQLHelper.GetDataTable("select * from guestbook order by id"))),
+				titles => Assert.Equal(new[]{"标题1","标题2","标题3"},titles));
+		}
+
+		[Fact]
 		public void TransactionRolledBackWhenAStatementFails()
 		{
 			ArrayList sqls=new ArrayList{"insert into guestbook(title) values('事务')","insert into nosuchtable values(1)"};

@@ -24,6 +24,7 @@ namespace sysarel.Tests
 			Assert.Equal(Enumerable.Range(2,20).Reverse().Select(i => "标题"+i),Site.Titles(first));
 			Assert.Contains("第1页</span><span id=\"PageCount1\">/共2页",first);
 			Assert.Equal(new[]{"标题1"},Site.Titles(Site.Get("sysarel/index.aspx?Page=2")));
+			Assert.Contains("第2页",Site.Get("sysarel/index.aspx?Page=3"));
 			string jumped=Site.Post("sysarel/index.aspx","__EVENTTARGET","jp","jp","2");
 			Assert.Contains("第2页",jumped);
 			Assert.Equal(new[]{"标题1"},Site.Titles(jumped));

@@ -49,6 +49,7 @@ namespace sysarel
 				else
 				{
 					page1=int.Parse(Request["Page"].ToString());
+					page1=Math.Max(1,Math.Min(page1,count1));//超出范围的页号取最近的一页
 					JpData(page1);//选择
 				}
 				P1(page1);
@@ -123,6 +124,7 @@ namespace sysarel
 				Response.Write("<td>"+"<A href=admin_reply.aspx?id="+MessageReader["id"]+" style='font-size:13px;' target=_blank>回复</a>"+"</td>");
 				Response.Write("</tr>");
 			}
+			MessageReader.Close();
 		}
 
 		private void jp_SelectedIndexChanged(object sender, System.EventArgs e)

@@ -34,11 +34,13 @@ namespace sysarel
 		public void show()
 		{
 			ReplyReader=SQLHelper.GetReader("select * from guestbook where id="+int.Parse(Request["id"])+"");
-			ReplyReader.Read();
 			Response.Write("<table cellSpacing=0 cellPadding=0 style='BORDER-COLLAPSE: collapse' width=600 align=center border=1>");
-			Response.Write("<tr height=25><td class=topbar><font color=#ffffff>标题："+Server.HtmlEncode(ReplyReader["title"].ToString())+"</font></td></tr>");
-			Response.Write("<tr height=25><td>姓名："+Server.HtmlEncode(ReplyReader["name"].ToString())+"　email"+Server.HtmlEncode(ReplyReader["email"].ToString())+"　发表于"+ReplyReader["addtime"].ToString()+"</td></tr>");
-			Response.Write("<tr><td>内容："+ReplyReader["content"].ToString()+"</td></tr>");
+			if(ReplyReader.Read())
+			{
+				Response.Write("<tr height=25><td class=topbar><font color=#ffffff>标题："+Server.HtmlEncode(ReplyReader["title"].ToString())+"</font></td></tr>");
+				Response.Write("<tr height=25><td>姓名："+Server.HtmlEncode(ReplyReader["name"].ToString())+"　email"+Server.HtmlEncode(ReplyReader["email"].ToString())+"　发表于"+ReplyReader["addtime"].ToString()+"</td></tr>");
+				Response.Write("<tr><td>内容："+ReplyReader["content"].ToString()+"</td></tr>");
+			}
 			ReplyReader.Close();
 			ReplySql="select * from reply where body="+int.Parse(Request["id"])+" and name='admin'";
 			if(SQLHelper.IsHasRow(ReplySql))

@@ -28,11 +28,13 @@ namespace sysarel
 		public void show()
 		{
 			MessageReader=SQLHelper.GetReader("select * from guestbook where id="+int.Parse(Request["id"])+"");
-			MessageReader.Read();
 			Response.Write("<table cellSpacing=0 cellPadding=0 style='BORDER-COLLAPSE: collapse' width=600 align=center border=1>");
-			Response.Write("<tr height=25><td class=topbar><font color=#ffffff>标题："+Server.HtmlEncode(MessageReader["title"].ToString())+"</font></td></tr>");
-			Response.Write("<tr height=25><td>姓名："+Server.HtmlEncode(MessageReader["name"].ToString())+"　email："+Server.HtmlEncode(MessageReader["email"].ToString())+"　发表于"+MessageReader["addtime"].ToString()+"</td></tr>");
-			Response.Write("<tr><td>内容："+MessageReader["content"].ToString()+"</td></tr>");
+			if(MessageReader.Read())
+			{
+				Response.Write("<tr height=25><td class=topbar><font color=#ffffff>标题："+Server.HtmlEncode(MessageReader["title"].ToString())+"</font></td></tr>");
+				Response.Write("<tr height=25><td>姓名："+Server.HtmlEncode(MessageReader["name"].ToString())+"　email："+Server.HtmlEncode(MessageReader["email"].ToString())+"　发表于"+MessageReader["addtime"].ToString()+"</td></tr>");
+				Response.Write("<tr><td>内容："+MessageReader["content"].ToString()+"</td></tr>");
+			}
 			MessageReader.Close();
 			string sql="select * from reply where body="+int.Parse(Request["id"])+" and name='admin'";
 			if(SQLHelper.IsHasRow(sql))

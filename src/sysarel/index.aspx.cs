@@ -48,6 +48,7 @@ namespace sysarel
                 else
                 {
                     page1 = int.Parse(Request["Page"].ToString());
+                    page1 = Math.Max(1, Math.Min(page1, count1)); //超出范围的页号取最近的一页
                     JpData(page1);
                 }
                 P1(page1);
@@ -125,6 +126,7 @@ namespace sysarel
            
                 Response.Write("</tr>");
             }
+            dr1.Close();
         }
 
         #region Web 窗体设计器生成的代码

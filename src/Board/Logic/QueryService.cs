@@ -14,18 +14,30 @@ namespace Board.Logic
 		{
 			string xx="";
 		    SqlDataReader  dr1=SQLHelper.GetReader(sql);
-			dr1.Read();
-			xx=dr1.GetString(0);
-			dr1.Close();
+			try
+			{
+				dr1.Read();
+				xx=dr1.GetString(0);
+			}
+			finally
+			{
+				dr1.Close();
+			}
 			return xx;
 		}
 		public static int getInt(string sql)
 		{
 			int xx=0;
 		    SqlDataReader  dr1=SQLHelper.GetReader(sql);
-			dr1.Read();
-			xx=int.Parse(dr1.GetValue(0).ToString());
-			dr1.Close();
+			try
+			{
+				dr1.Read();
+				xx=int.Parse(dr1.GetValue(0).ToString());
+			}
+			finally
+			{
+				dr1.Close();
+			}
 			return xx;
 		}
 		public static string Format(string a)

@@ -8,9 +8,10 @@ namespace sysarel.DAL
 {
 	public class SQLHelper
 	{
-		static private SqlConnection conn;
-		static private SqlCommand command;
-		static SQLHelper()
+		//每个线程（即每个同时处理的请求）各用自己的连接与命令
+		[ThreadStatic] static private SqlConnection conn;
+		[ThreadStatic] static private SqlCommand command;
+		private static void CreateConnect()
 		{
 			command = new SqlCommand();
 			conn = new SqlConnection(ConfigurationSettings.AppSettings["ConnectionString"]);
@@ -22,6 +23,8 @@ namespace sysarel.DAL
 		/// </summary>
 		private static void OpenConnect()
 		{
+			if(conn == null)
+				CreateConnect();
 			if(conn.State == ConnectionState.Open)
 				conn.Close();
 			conn.Open();
@@ -31,7 +34,7 @@ namespace sysarel.DAL
 		/// </summary>
 		public static void CloseConnect()
 		{
-			if(conn.State != ConnectionState.Closed)
+			if(conn != null && conn.State != ConnectionState.Closed)
 				conn.Close();
 		}
 		/// <summary>
