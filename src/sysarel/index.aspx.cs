@@ -75,10 +75,10 @@ namespace sysarel
             SqlDataReader dr = SQLHelper.GetReader(sql);
   
             dr.Read();
-            int n1 = ((int)dr.GetInt32(0));
+            int n1 = dr.GetInt32(0);
             dr.Close();
             if (n1 % 20 != 0)
-                if (n1 > 20) n1 = (int)(n1 / 20) + 1;
+                if (n1 > 20) n1 = n1 / 20 + 1;
                 else n1 = 1;
             else
                 if (n1 == 0) n1 = 1;
@@ -106,11 +106,11 @@ namespace sysarel
         public void info1(int a1)
         {
             SqlParameter[] prams =    {
-				SQLHelper.MakeInParam("@SQL", (SqlDbType)SqlDbType.VarChar, 4000, "select * from guestbook"),
-				SQLHelper.MakeInParam("@Page", (SqlDbType)SqlDbType.Int, 4, a1), //Page 是要显示第几页的记录
-				SQLHelper.MakeInParam("@RecsPerPage", (SqlDbType)SqlDbType.Int, 4, 20), //每页显示记录数
-				SQLHelper.MakeInParam("@ID", (SqlDbType)SqlDbType.NVarChar, 255, "id"), //将查询结果排序序的字段名,类似oracle中的ROWNUM
-                SQLHelper.MakeInParam("@Sort", (SqlDbType)SqlDbType.NVarChar, 255,"addtime desc") //排序的字段名字
+				SQLHelper.MakeInParam("@SQL", SqlDbType.VarChar, 4000, "select * from guestbook"),
+				SQLHelper.MakeInParam("@Page", SqlDbType.Int, 4, a1), //Page 是要显示第几页的记录
+				SQLHelper.MakeInParam("@RecsPerPage", SqlDbType.Int, 4, 20), //每页显示记录数
+				SQLHelper.MakeInParam("@ID", SqlDbType.NVarChar, 255, "id"), //将查询结果排序序的字段名,类似oracle中的ROWNUM
+                SQLHelper.MakeInParam("@Sort", SqlDbType.NVarChar, 255,"addtime desc") //排序的字段名字
 			};
             SQLHelper.RunProc("up_GetRecordFromPage", prams, out dr1);
             while (dr1.Read())      //创建一个动态表格，显示guestbook中的内容
